@@ -1474,9 +1474,8 @@ public class GameBoard : MonoBehaviour {
 		
 		char[] sep= {'\n', '\r'};
 		string[] txtLines = filedata.Split(sep, System.StringSplitOptions.RemoveEmptyEntries);
-		// This count is one less than the number of lines, matching
-		// GetTotalSavedGameBoardsInBundle.
-		TotalSavedGameBoards = txtLines.Length - 1;
+		// One board a non-empty line, as GetTotalSavedGameBoards counts them.
+		TotalSavedGameBoards = txtLines.Length;
 		
 		//2D array list to create game board
 		if (boardIndex < txtLines.Length)
@@ -1509,10 +1508,10 @@ public class GameBoard : MonoBehaviour {
 		
 		Debug.LogError("Robin : GetTotalBoardsDroid www " + filedata);
 		
-		// This splits on '\r' alone, so files with only '\n' line endings count as one line.
-		string[] txtLines = filedata.Split('\r');
+		// One board a non-empty line, whichever line endings the file has.
+		string[] txtLines = filedata.Split(new char[]{'\n', '\r'}, System.StringSplitOptions.RemoveEmptyEntries);
 		
-		TotalSavedGameBoards = txtLines.Length - 1;
+		TotalSavedGameBoards = txtLines.Length;
 	}
 	
 	private int GetTotalSavedGameBoards()
