@@ -34,6 +34,7 @@ namespace UnityEngine
 		private static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static List<string> sceneOrder = new List<string>();
 		private static string pendingScene;
+		private static float pendingTime;
 		private static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
 		// Shows the start each clip that starts (the source, the clip, true for a one-shot).
@@ -53,9 +54,11 @@ namespace UnityEngine
 			scheduled.Add(new Scheduled { time = Time.time + delaySeconds, action = action });
 		}
 
-		internal static void RequestScene(string name)
+		// The scene loads at the end of the first frame after the delay (none for LoadLevel).
+		internal static void RequestScene(string name, float delaySeconds)
 		{
 			pendingScene = name;
+			pendingTime = Time.time + delaySeconds;
 		}
 
 		// Destroys what the old scene held (but objects kept on load), builds the new one with
@@ -280,7 +283,7 @@ namespace UnityEngine
 				Object.DestroyImmediate(o);
 			destroyQueue.Clear();
 
-			if (pendingScene != null)
+			if (pendingScene != null && Time.time >= pendingTime)
 			{
 				string name = pendingScene;
 				pendingScene = null;

@@ -244,8 +244,11 @@ namespace UnityEngine
 			Record("Box", position, text, style);
 		}
 
+		// A texture drawn fully transparent is not seen, so it is not kept.
 		public static void DrawTexture(Rect position, Texture image)
 		{
+			if (color.a <= 0f)
+				return;
 			Record("Texture", position, image == null ? string.Empty : image.name, null);
 		}
 

@@ -223,13 +223,12 @@ namespace UnityEngine
 			return (p.x - b.x) * (a.y - b.y) - (a.x - b.x) * (p.y - b.y);
 		}
 
-		// Where on screen a click meets this collider: the middle of its first triangle.
+		// Where on screen a click meets this collider: the middle of its vertices.
 		internal Vector3 ScreenCentre(Camera cam)
 		{
-			if (ReferenceEquals(sharedMesh, null) || sharedMesh.triangles.Length < 3)
-				return cam.WorldToScreenPoint(transform.position);
-			int[] t = sharedMesh.triangles;
-			Vector3 centre = (transform.TransformPoint(sharedMesh.vertices[t[0]]) + transform.TransformPoint(sharedMesh.vertices[t[1]]) + transform.TransformPoint(sharedMesh.vertices[t[2]])) / 3f;
+			Vector3 centre = transform.position;
+			if (!ReferenceEquals(sharedMesh, null) && sharedMesh.vertices.Length > 0)
+				centre = sharedMesh.vertices.Aggregate(Vector3.zero, (sum, v) => sum + transform.TransformPoint(v)) / sharedMesh.vertices.Length;
 			return cam.WorldToScreenPoint(centre);
 		}
 	}
