@@ -56,6 +56,7 @@ public static class Harness
 		GameVariables.flashHintsButtonCounter = 0;
 		StoreKitBinding.answerPaid = false;
 		Out = new StringWriter();
+		Console.SetOut(Out);
 	}
 
 	/// <summary>
@@ -83,6 +84,7 @@ public static class Harness
 		Fresh();
 		GameVariables.bundle = bundle;
 		GameVariables.level = level;
+		GameVariables.isFirstLoadLevelSelection = false;
 		Program.Start(false, Out);
 		Application.LoadLevel("Sliders");
 		Run("wait 0.5");
@@ -106,6 +108,7 @@ public static class Harness
 		File.WriteAllText(Path.Combine(Data, "LevelData", "LevelData" + bundle + ".txt"), "0,0|0|" + board + "\n");
 		File.WriteAllText(Path.Combine(Data, "Solutions", "LevelData" + bundle + "Solutions.txt"), string.Format("[Bundle {0}, Level 0, Turns {1}] {2}\n", bundle, bestTurns, solution));
 		GameVariables.bundle = bundle;
+		GameVariables.isFirstLoadLevelSelection = false;
 		Program.Start(false, Out);
 		Application.LoadLevel("Sliders");
 		Run("wait 0.5");

@@ -41,9 +41,9 @@ public class MenuTests
 		Harness.Start();
 		Harness.Click("options");
 		Harness.Click("credits", 0.5f);
-		float top = Harness.Control("Executive Producer ~").rect.y;
+		float top = Harness.Control("~ Executive Producer ~").rect.y;
 		Harness.Run("wait 1");
-		Assert.True(Harness.Control("Executive Producer ~").rect.y < top - 50);
+		Assert.True(Harness.Control("~ Executive Producer ~").rect.y < top - 50);
 		Harness.Click("back");
 		Assert.True(Harness.Shows("credits"));
 	}
