@@ -164,17 +164,16 @@ public class GameBoard : MonoBehaviour {
 		char[] sep= {'\n', '\r'};
 		string[] solutions = filedata.Split(sep, System.StringSplitOptions.RemoveEmptyEntries);
 		Debug.LogError("data1:"+solutions.Length);
-		// This indexes the level line without a bounds check, so the solutions file needs a line
-		// for every level that gets loaded. The turn count sits at index 8 here for the same
-		// reason as in GetBestSolutionTime.
-		solutions = solutions[GameVariables.level].Split(new char[]{'[', ',', ']',' '});
+		// A level with no line yet, such as a new board in the editor, has no best time, as in
+		// GetBestSolutionTime. The turn count sits at index 8 here for the same reason as there.
+		solutions = (GameVariables.level < solutions.Length ? solutions[GameVariables.level] : string.Empty).Split(new char[]{'[', ',', ']',' '});
 		
 		Debug.LogError("data2:" + solutions.Length);
 		
 		int result = 0;
 		// A turn count that can't be parsed leaves bestSolutionTime at 0, which turns off the
 		// turn-limit loss in IncreaseScore.
-		if(int.TryParse(solutions[8], out result))
+		if(solutions.Length > 8 && int.TryParse(solutions[8], out result))
 		{
 			bestSolutionTime = result;
 			Debug.LogError(bestSolutionTime);

@@ -14,6 +14,7 @@ public class EndOfLevelTests
 		Assert.True(Harness.Shows("win panel"));
 		Assert.True(Harness.Shows("next"));
 		Assert.Equal(2, P31Prefs.getInt("LevelsUnlocked1"));
+		Assert.Contains("analytics: Level Tracking {Level=B1 L0, Result=Perfect, Moves=1", Harness.Out.ToString());
 		Harness.Click("menu", 1f);
 		Assert.Equal("BundleSelect", Application.loadedLevelName);
 		Assert.True(Harness.Shows("level perfect"));

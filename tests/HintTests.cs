@@ -53,6 +53,19 @@ public class HintTests
 	}
 
 	[Fact]
+	public void APaidPurchaseAddsThePack()
+	{
+		Harness.Custom(Board, 2, Solution);
+		NoHints();
+		StoreKitBinding.answerPaid = true;
+		Harness.Click("hint");
+		Harness.Click("Buy 15 Hints", 2f);
+		Assert.True(Harness.Shows("Hints successfully\n purchased."));
+		Harness.Click("close");
+		Assert.Equal("15", Harness.Control("hint").text);
+	}
+
+	[Fact]
 	public void RatingGivesTwelveHintsOnce()
 	{
 		Harness.Custom(Board, 2, Solution);
