@@ -110,6 +110,9 @@ public static class Program
 			return;
 		foreach (GameObject go in EngineLoop.objects.ToArray())
 		{
+			GUIText text = go.GetComponent<GUIText>();
+			if (text && text.enabled && text.text.Length > 0)
+				output.WriteLine("  text \"{0}\"", text.text.Replace("\n", "\\n"));
 			Renderer r = go.renderer;
 			if (!r || !r.enabled || r is TrailRenderer)
 				continue;

@@ -32,6 +32,9 @@ public class HintTests
 		Assert.Equal(1, arrows[0].row);
 		Assert.Equal("Arrow NW(Clone)", arrows[0].name);
 		Assert.Equal("5", Harness.Control("hint").text);
+		Harness.Run("wait 10");
+		Assert.Equal(5, P31Prefs.getInt("Hints"));
+		Assert.Equal(0, PlayerPrefs.GetInt("HintAdjustment"));
 		Harness.Restart();
 		Harness.Reload();
 		Assert.Equal("5", Harness.Control("hint").text);

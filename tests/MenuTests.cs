@@ -101,4 +101,16 @@ public class MenuTests
 		Assert.Equal("Sliders", Application.loadedLevelName);
 		Assert.Equal(1, GameBoard.Instance.GetGameTileAt(0, 0) ? GameVariables.level : -1);
 	}
+
+	[Fact]
+	public void BackLeavesTheLevelGridThenTheBundleSelect()
+	{
+		Harness.Start();
+		Harness.Click("play", 1f);
+		Harness.Click("Bundle 0");
+		Harness.Click("back");
+		Assert.True(Harness.Shows("Spring Meadow"));
+		Harness.Click("back", 1f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
 }

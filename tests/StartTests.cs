@@ -22,6 +22,7 @@ public class StartTests
 		Assert.Contains("object Blue Ball(Clone) at 480 432", text);
 		Assert.Contains("object Grass Tile 1(Clone) at 480 464 click 480 480", text);
 		Program.Run(new StringReader("drag 480 480 420 420\nwait 2\n"), output);
+		Assert.Contains("music Game Theme 1", output.ToString());
 		Assert.Equal(1, GameBoard.Instance.Score);
 		Assert.Contains("sound Move_EatCorrect_Blue", output.ToString());
 	}
