@@ -160,10 +160,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
 		}
@@ -179,7 +175,6 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public GameObject gameObject { get { return this; } }
 
 		public T AddComponent<T>() where T : Component
 		{
@@ -309,7 +304,6 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Vector3 localScale = Vector3.one;
-		public Quaternion rotation = Quaternion.identity;
 
 		internal override void CopyFrom(Component source, Dictionary<object, object> map)
 		{

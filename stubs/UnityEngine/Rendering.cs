@@ -175,7 +175,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public float startWidth;
-		public float endWidth;
 	}
 
 	public class Collider : Component
@@ -237,7 +236,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -270,7 +268,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 
 		public static Camera main
 		{
@@ -326,7 +323,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		private float playStart = -1f;
 
 		public bool isPlaying
