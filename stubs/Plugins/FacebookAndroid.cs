@@ -9,13 +9,9 @@ public static class FacebookAndroid
 	private const string placeholderToken = "stand-in-token";
 	
 	public static event Action loginSucceededEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> loginFailedEvent;
-#pragma warning restore 0067
 	public static event Action dialogCompletedEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> dialogFailedEvent;
-#pragma warning restore 0067
 	
 	private static bool sessionValid = false;
 	

@@ -9,8 +9,7 @@ public static class MiniJsonExtensions
 	// Objects become Hashtables, arrays ArrayLists, numbers doubles.
 	public static Hashtable hashtableFromJson(this string json)
 	{
-		// A byte order mark left at the start of a text asset is skipped.
-		using(JsonDocument document = JsonDocument.Parse(json.TrimStart('\uFEFF')))
+		using(JsonDocument document = JsonDocument.Parse(json))
 		{
 			return ToValue(document.RootElement) as Hashtable;
 		}

@@ -1,38 +1,45 @@
-// Stand-in for the P31Prefs cloud key-value store plug-in: values are kept in a local file, cloudprefs.txt.
-using System;
+// Stand-in for the P31Prefs cloud key-value store plug-in: values are kept in a local file, cloudprefs.txt, beside the engine's prefs.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 
 public static class P31Prefs
 {
-	private const string fileName = "cloudprefs.txt";
-	
 	public static bool iCloudAvailable = true;
 	
-	private static Dictionary<string, int> values;
-	private static string loadedFolder;
-	private static readonly object fileLock = new object();
+	private static Dictionary<string, string> values;
+	private static string loadedFrom;
+	
+	private static string FilePath
+	{
+		get { return Path.Combine(PlayerPrefs.Folder, "cloudprefs.txt"); }
+	}
+	
+	// Reads the file the first time, and again whenever the prefs folder has changed.
+	private static Dictionary<string, string> Values
+	{
+		get
+		{
+			if(loadedFrom != FilePath)
+			{
+				loadedFrom = FilePath;
+				values = PlayerPrefs.ReadFile(loadedFrom);
+			}
+			return values;
+		}
+	}
 	
 	public static int getInt(string key)
 	{
-		lock(fileLock)
-		{
-			Load();
-			int value;
-			return values.TryGetValue(key, out value) ? value : 0;
-		}
+		string value;
+		int result;
+		return Values.TryGetValue(key, out value) && int.TryParse(value, out result) ? result : 0;
 	}
 	
 	public static void setInt(string key, int value)
 	{
-		lock(fileLock)
-		{
-			Load();
-			values[key] = value;
-			Save();
-		}
+		Values[key] = value.ToString();
+		PlayerPrefs.WriteFile(loadedFrom, values);
 	}
 	
 	// Bools are kept as 1 or 0.
@@ -48,68 +55,14 @@ public static class P31Prefs
 	
 	public static bool HasKey(string key)
 	{
-		lock(fileLock)
-		{
-			Load();
-			return values.ContainsKey(key);
-		}
+		return Values.ContainsKey(key);
 	}
 	
 	public static void removeObjectForKey(string key)
 	{
-		lock(fileLock)
+		if(Values.Remove(key))
 		{
-			Load();
-			if(values.Remove(key))
-			{
-				Save();
-			}
+			PlayerPrefs.WriteFile(loadedFrom, values);
 		}
-	}
-	
-	// Reads the file the first time, and again whenever the prefs folder has changed.
-	private static void Load()
-	{
-		string folder = PlayerPrefs.Folder;
-		if(values != null && folder == loadedFolder)
-		{
-			return;
-		}
-		
-		values = new Dictionary<string, int>();
-		loadedFolder = folder;
-		
-		string path = Path.Combine(folder, fileName);
-		if(!File.Exists(path))
-		{
-			return;
-		}
-		
-		// One "key<TAB>value" a line.
-		foreach(string line in File.ReadAllLines(path))
-		{
-			int tab = line.LastIndexOf('\t');
-			if(tab < 0)
-			{
-				continue;
-			}
-			int value;
-			if(int.TryParse(line.Substring(tab + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
-			{
-				values[line.Substring(0, tab)] = value;
-			}
-		}
-	}
-	
-	private static void Save()
-	{
-		Directory.CreateDirectory(loadedFolder);
-		
-		List<string> lines = new List<string>();
-		foreach(KeyValuePair<string, int> pair in values)
-		{
-			lines.Add(pair.Key + "\t" + pair.Value.ToString(CultureInfo.InvariantCulture));
-		}
-		File.WriteAllLines(Path.Combine(loadedFolder, fileName), lines.ToArray());
 	}
 }

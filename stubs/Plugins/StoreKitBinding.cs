@@ -8,14 +8,10 @@ public static class StoreKitBinding
 	private const float answerDelay = 0.5f;
 	
 	public static event Action<List<StoreKitProduct>> productListReceivedEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> productListRequestFailedEvent;
-#pragma warning restore 0067
 	public static event Action<string> purchaseSuccessfulEvent;
 	public static event Action<string> purchaseFailedEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> purchaseCancelledEvent;
-#pragma warning restore 0067
 	
 	// Only tests set this: purchases then succeed.
 	internal static bool answerPaid = false;

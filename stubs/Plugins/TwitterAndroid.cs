@@ -8,13 +8,9 @@ public static class TwitterAndroid
 	private const string placeholderUsername = "stand-in-user";
 	
 	public static event Action<string> loginSucceededEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> loginFailedEvent;
-#pragma warning restore 0067
 	public static event Action<object> requestDidFinishEvent;
-#pragma warning disable 0067 // declared for listeners; the stand-in never raises it
 	public static event Action<string> requestDidFailEvent;
-#pragma warning restore 0067
 	
 	private static bool loggedIn = false;
 	
