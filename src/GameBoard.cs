@@ -761,8 +761,8 @@ public class GameBoard : MonoBehaviour {
 			//Add the starting tile for this piece to the move sequence collection
 			moveSequence.Add(new GameMove(moveStartPosition, MoveFlags.StartPosition, targetPiece));
 			
-			// Caps a single piece's path at 20 steps and returns null beyond that, which stops
-			// tile loops from running forever.
+			// Caps a single piece's path at 20 steps and returns an empty sequence beyond that, which
+			// stops tile loops from running forever; callers take it as no move.
 			int safety = 0;
 			
 			//while there are more moves to be performed
@@ -771,7 +771,7 @@ public class GameBoard : MonoBehaviour {
 				safety ++;
 				if(safety > 20)
 				{
-					return null;
+					return new GameMoveSequence();
 				}
 				
 				//calculate the next location to move to
@@ -1649,7 +1649,9 @@ public class GameBoard : MonoBehaviour {
 		
 		//-----------------------------------------------------------------------
 		
-		listString = new List<string>(File.ReadAllLines(Application.dataPath + string.Format(dataFileName, GameVariables.bundle + shift)));
+		// A bundle with no level file yet starts empty, so the board is not lost.
+		string targetPath = Application.dataPath + string.Format(dataFileName, GameVariables.bundle + shift);
+		listString = new List<string>(File.Exists(targetPath) ? File.ReadAllLines(targetPath) : new string[0]);
 		listString.Add(currentGameBoardString);
 		
 		//store to text file

@@ -303,6 +303,7 @@ public class GamePiece_Balls : GamePiece
         if (GameManager.mode == GameMode.Edit) return;
         SoundManager.instance.PlayStunSFX(color);
         stun = true;
+        idle = false;
         StartCoroutine("StunAnimation");
     }
 

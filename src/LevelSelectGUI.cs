@@ -212,8 +212,9 @@ public class LevelSelectGUI : MonoBehaviour
 					initialMousePosition = Input.mousePosition;
 				}
 			}
-			// Clearing the drag on release lets the next tap on a pack count as a click.
-			if (Input.GetMouseButtonUp(0))
+			// Clearing the drag on the next press lets that tap on a pack count as a click, while
+			// the release of a swipe still sees how far it moved.
+			if (Input.GetMouseButtonDown(0))
 				mouseMove = Vector3.zero;
 		}
 		for (int i = 0; i < numberOfBundles; i++)

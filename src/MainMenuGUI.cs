@@ -388,8 +388,12 @@ public class MainMenuGUI : MonoBehaviour {
 					}
 					
 					dataResetWarning = false;
-					// The reset turns sound and music back on in the managers, which matches the
-					// default of 1 for missing prefs.
+					// The reset turns sound and music back on in the prefs, the toggles and the
+					// managers, as the default of 1 for missing prefs does.
+					P31Prefs.setInt( "Sound", (int)1 );
+					P31Prefs.setInt( "Music", (int)1 );
+					sound = true;
+					music = true;
 					SoundManager.instance.SetSoundsOn( true );
 					MusicManager.instance.StartMusic();
 					SoundManager.instance.PlayOneShot("HUI_ButtonStartOver");

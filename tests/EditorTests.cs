@@ -130,6 +130,9 @@ public class EditorTests
 		Assert.Equal(4, GameVariables.level);
 		Harness.Click("< Bundle");
 		Assert.Equal(first, Levels(0)[3]);
+		File.Delete(Path.Combine(Harness.Data, "LevelData", "LevelData1.txt"));
+		Harness.Click("Bundle >");
+		Assert.Equal(new[] { first }, Levels(1));
 	}
 
 	[Fact]

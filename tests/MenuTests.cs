@@ -55,6 +55,8 @@ public class MenuTests
 		P31Prefs.setInt("LevelsUnlocked0", 3);
 		P31Prefs.setBool("B0 L1 Perfect", true);
 		Harness.Click("options");
+		Harness.Click("sound on");
+		Harness.Click("music on");
 		Harness.Click("reset data");
 		Harness.Click("no");
 		Assert.Equal(3, P31Prefs.getInt("LevelsUnlocked0"));
@@ -62,6 +64,10 @@ public class MenuTests
 		Harness.Click("yes");
 		Assert.Equal(0, P31Prefs.getInt("LevelsUnlocked0"));
 		Assert.False(P31Prefs.getBool("B0 L1 Perfect"));
+		Assert.True(Harness.Shows("sound on"));
+		Assert.True(Harness.Shows("music on"));
+		Assert.Equal(1, P31Prefs.getInt("Sound"));
+		Assert.Equal(1, P31Prefs.getInt("Music"));
 	}
 
 	[Fact]
@@ -93,6 +99,8 @@ public class MenuTests
 		Harness.Click("play", 1f);
 		Harness.Run("drag 700 320 500 320;wait 1");
 		Assert.True(Harness.Shows("Autumn Orchard"));
+		Harness.Run("drag 480 320 440 320;wait 0.2");
+		Assert.False(Harness.Shows("level locked"));
 		P31Prefs.setInt("LevelsUnlocked1", 2);
 		Harness.Click("Bundle 1");
 		Assert.Equal(2, GUI.controls.FindAll(c => c.text == "level icon").Count);
