@@ -162,7 +162,7 @@ public class MainMenuGUI : MonoBehaviour {
 				sound = true;
 			}
 		} else {
-			P31Prefs.setInt( "Sound", (int)1 );
+			P31Prefs.setInt( "Sound", 1 );
 		}
 		
 		// Same rule as for sound: a missing key defaults to 1 and any value other than 0 means
@@ -174,7 +174,7 @@ public class MainMenuGUI : MonoBehaviour {
 				music = true;
 			}
 		} else {
-			P31Prefs.setInt( "Music", (int)1 );
+			P31Prefs.setInt( "Music", 1 );
 		}
 		
 		//in-app billing public key
@@ -266,11 +266,11 @@ public class MainMenuGUI : MonoBehaviour {
 						
 						sound = !sound;
 						if( sound ) {
-							P31Prefs.setInt( "Sound", (int)1 );
+							P31Prefs.setInt( "Sound", 1 );
 							
 							SoundManager.instance.SetSoundsOn( true );
 						} else {
-							P31Prefs.setInt( "Sound", (int)0 );
+							P31Prefs.setInt( "Sound", 0 );
 							
 							SoundManager.instance.SetSoundsOn( false );
 						}
@@ -282,11 +282,11 @@ public class MainMenuGUI : MonoBehaviour {
 						
 						sound = !sound;
 						if( sound ) {
-							P31Prefs.setInt( "Sound", (int)1 );
+							P31Prefs.setInt( "Sound", 1 );
 							
 							SoundManager.instance.SetSoundsOn( true );
 						} else {
-							P31Prefs.setInt( "Sound", (int)0 );
+							P31Prefs.setInt( "Sound", 0 );
 							
 							SoundManager.instance.SetSoundsOn( false );
 						}
@@ -302,11 +302,11 @@ public class MainMenuGUI : MonoBehaviour {
 						
 						music = !music;
 						if( music ) {
-							P31Prefs.setInt( "Music", (int)1 );
+							P31Prefs.setInt( "Music", 1 );
 							
 							MusicManager.instance.StartMusic();
 						} else {
-							P31Prefs.setInt( "Music", (int)0 );
+							P31Prefs.setInt( "Music", 0 );
 							
 							MusicManager.instance.StopMusic();
 						}
@@ -318,11 +318,11 @@ public class MainMenuGUI : MonoBehaviour {
 						
 						music = !music;
 						if( music ) {
-							P31Prefs.setInt( "Music", (int)1 );
+							P31Prefs.setInt( "Music", 1 );
 							
 							MusicManager.instance.StartMusic();
 						} else {
-							P31Prefs.setInt( "Music", (int)0 );
+							P31Prefs.setInt( "Music", 0 );
 							
 							MusicManager.instance.StopMusic();
 						}
@@ -390,8 +390,8 @@ public class MainMenuGUI : MonoBehaviour {
 					dataResetWarning = false;
 					// The reset turns sound and music back on in the prefs, the toggles and the
 					// managers, as the default of 1 for missing prefs does.
-					P31Prefs.setInt( "Sound", (int)1 );
-					P31Prefs.setInt( "Music", (int)1 );
+					P31Prefs.setInt( "Sound", 1 );
+					P31Prefs.setInt( "Music", 1 );
 					sound = true;
 					music = true;
 					SoundManager.instance.SetSoundsOn( true );
