@@ -1530,8 +1530,7 @@ public class GameManager : MonoBehaviour
 					GUI.enabled = false;
 				}
 				
-				bool pressedWrite;
-				pressedWrite = false;
+				bool buttonPressed = false;
 				
 				if(Input.GetMouseButton(0))
 				{
@@ -1541,7 +1540,7 @@ public class GameManager : MonoBehaviour
 						// The hint count text moves down by changing the shared style padding.
 						// That padding must be restored at the end of the same frame.
 						gui_skin.customStyles[2].padding.top += hintLabelAdjustement;
-						pressedWrite = true;
+						buttonPressed = true;
 					}
 				}
 				
@@ -1584,7 +1583,7 @@ public class GameManager : MonoBehaviour
 					SoundManager.instance.PlayOneShot("HUI_ButtonHint");
 				}
 				
-				if(isHintButtonFlashing && !pressedWrite)
+				if(isHintButtonFlashing && !buttonPressed)
 				{
 					// The flash box keeps the button's centre while scaling. For example, width
 					// 128 at scale 1.3 gives 166.4, shifted left by 19.2.
@@ -1592,7 +1591,7 @@ public class GameManager : MonoBehaviour
 					GUI.Box(hintFlashRect, string.Empty, gui_skin.customStyles[23]);
 				}
 				
-				if(pressedWrite)
+				if(buttonPressed)
 				{
 					gui_skin.customStyles[2].padding.top -= hintLabelAdjustement;
 				}
@@ -1663,14 +1662,14 @@ public class GameManager : MonoBehaviour
 						SoundManager.instance.PlayOneShot("HUI_Button1");
 					}
 					
-					pressedWrite = false;
+					buttonPressed = false;
 					
 					if(Input.GetMouseButton(0))
 					{
 						if(hintPanelBuySmallRect.Contains(Event.current.mousePosition))
 						{
 							hintPanelBuySmallLabelRect.y += hintLabelAdjustement;
-							pressedWrite = true;
+							buttonPressed = true;
 						}
 					}
 					
@@ -1683,7 +1682,7 @@ public class GameManager : MonoBehaviour
 					}
 					GUI.Label(hintPanelBuySmallLabelRect, buySmallHints, gui_skin.customStyles[24]);
 					
-					if(pressedWrite)
+					if(buttonPressed)
 					{
 						hintPanelBuySmallLabelRect.y -= hintLabelAdjustement;
 					}
@@ -1709,14 +1708,14 @@ public class GameManager : MonoBehaviour
 						SoundManager.instance.PlayOneShot("HUI_Button1");
 					}
 					
-					pressedWrite = false;
+					buttonPressed = false;
 					
 					if(Input.GetMouseButton(0))
 					{
 						if(hintPanelBuyLargeRect.Contains(Event.current.mousePosition))
 						{
 							hintPanelBuyLargeLabelRect.y += hintLabelAdjustement;
-							pressedWrite = true;
+							buttonPressed = true;
 						}
 					}
 					
@@ -1727,7 +1726,7 @@ public class GameManager : MonoBehaviour
 					}
 					GUI.Label(hintPanelBuyLargeLabelRect, buyLargeHints, gui_skin.customStyles[24]);
 					
-					if(pressedWrite)
+					if(buttonPressed)
 					{
 						hintPanelBuyLargeLabelRect.y -= hintLabelAdjustement;
 					}
@@ -1753,14 +1752,14 @@ public class GameManager : MonoBehaviour
 						SoundManager.instance.PlayOneShot("HUI_Button1");
 					}
 					
-					pressedWrite = false;
+					buttonPressed = false;
 					
 					if(Input.GetMouseButton(0))
 					{
 						if(hintPanelBuyExtraLargeRect.Contains(Event.current.mousePosition))
 						{
 							hintPanelBuyExtraLargeLabelRect.y += hintLabelAdjustement;
-							pressedWrite = true;
+							buttonPressed = true;
 						}
 					}
 					
@@ -1771,7 +1770,7 @@ public class GameManager : MonoBehaviour
 					}
 					GUI.Label(hintPanelBuyExtraLargeLabelRect, buyExtraLargeHints, gui_skin.customStyles[24]);
 					
-					if(pressedWrite)
+					if(buttonPressed)
 					{
 						hintPanelBuyExtraLargeLabelRect.y -= hintLabelAdjustement;
 					}
@@ -2365,12 +2364,12 @@ public class GameManager : MonoBehaviour
 			GUI.Label(new Rect(15, 425, 150, 50), "Height: " + verticalAdjustment, centeredTextStyle);
 			// The assignment inside the comparison reads the slider and detects a change in one
 			// step. Any change rebuilds a blank board sized 1 to 9 cells.
-			if (verticalAdjustment != (verticalAdjustment = (int)GUI.HorizontalSlider(new Rect(15, 450, 150, 30), verticalAdjustment, 1, 9)))
+			if (verticalAdjustment != (verticalAdjustment = (int)GUI.HorizontalSlider(new Rect(15, 450, 150, 30), verticalAdjustment, GameBoard.minimumCellLimit, GameBoard.maximumCellLimit)))
 			{
 				GameBoard.Instance.CreateBlankGameBoard(verticalAdjustment, horizontalAdjustment);
 			}
 			GUI.Label(new Rect(15, 465, 150, 50), "Width: " + horizontalAdjustment, centeredTextStyle);
-			if (horizontalAdjustment != (horizontalAdjustment = (int)GUI.HorizontalSlider(new Rect(15, 490, 150, 30), horizontalAdjustment, 1, 9)))
+			if (horizontalAdjustment != (horizontalAdjustment = (int)GUI.HorizontalSlider(new Rect(15, 490, 150, 30), horizontalAdjustment, GameBoard.minimumCellLimit, GameBoard.maximumCellLimit)))
 			{
 				GameBoard.Instance.CreateBlankGameBoard(verticalAdjustment, horizontalAdjustment);
 			}
@@ -2412,7 +2411,7 @@ public class GameManager : MonoBehaviour
 	}
 	
 	
-	private void completionHandler(System.Nullable<System.DateTime> dt)
+	private void completionHandler(System.DateTime? dt)
 	{	
 		Debug.Log("Tomas : facebook extend access token callback");
  		facebookListener.tokenStatus = FacebookEventListener.Status.Validated;
@@ -2446,7 +2445,7 @@ public class GameManager : MonoBehaviour
 			
  			// Each wait gives up after ConnectionTimeout seconds of frame time, which is 30, and
  			// shows the timed-out panel.
- 			float time = 0.0f;;
+ 			float time = 0.0f;
  			
  			do
  			{
@@ -2470,7 +2469,7 @@ public class GameManager : MonoBehaviour
 			Debug.Log("Tomas : facebook is SessionValid, login");
  			FacebookAndroid.login();
  			
- 			float time = 0.0f;;
+ 			float time = 0.0f;
  			
  			do
  			{
@@ -2636,20 +2635,20 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	private void ReactiveLabel(Rect panelRect, Rect labelRect, string label, GUIStyle style)
 	{
-		bool pressedWrite = false;
+		bool buttonPressed = false;
 
 		if(Input.GetMouseButton(0))
 		{
 			if(panelRect.Contains(Event.current.mousePosition))
 			{
 				labelRect.y += hintLabelAdjustement;
-				pressedWrite = true;
+				buttonPressed = true;
 			}
 		}
 		
 		GUI.Label(labelRect, label, style);
 		
-		if(pressedWrite)
+		if(buttonPressed)
 		{
 			labelRect.y -= hintLabelAdjustement;
 		}
