@@ -17,10 +17,6 @@ public class GamePiece_Balls : GamePiece
     private int currentAnimIndex;
     private Vector3 eatPosition;
 
-    /// <summary>
-    /// Not read or written in any code here.
-    /// </summary>
-    private static Dictionary<string, int> ca;
     private string currentAnimName = string.Empty;
     public override void Initialize()
     {
@@ -667,8 +663,7 @@ public class GamePiece_Balls : GamePiece
 
     public void SetAnimations()
     {
-        TextAsset spriteInfo = spriteInfoFile;
-        string infoText = spriteInfo.text; //this is a json. Don't mess with the json, or the animations wont work
+        string infoText = spriteInfoFile.text; //this is a json. Don't mess with the json, or the animations wont work
         // Only the "frames" object of the atlas JSON is used; each frame looks up its own entry by
         // fileName.
         Hashtable spriteHash = MiniJsonExtensions.hashtableFromJson(infoText);
@@ -689,54 +684,54 @@ public class GamePiece_Balls : GamePiece
                 var y = 0f;
                 var w = 0f;
                 var h = 0f;
-                var sspsourceX = 0f;
-                var sspsourceY = 0f;
-                var sourceX = 0f;
-                var sourceY = 0f;                
+                var spriteSourceX = 0f;
+                var spriteSourceY = 0f;
+                var sourceWidth = 0f;
+                var sourceHeight = 0f;                
                 // A frame whose fileName is not in the atlas keeps all values at zero, giving zero
                 // size and zero UVs.
                 foreach (DictionaryEntry entry in spriteHandler)
                 {
                     if (entry.Key.ToString() == frame.fileName)
                     {
-                        Hashtable d = (Hashtable)entry.Value;
-                        foreach (DictionaryEntry info in d)
+                        Hashtable frameData = (Hashtable)entry.Value;
+                        foreach (DictionaryEntry info in frameData)
                         {
                             if (info.Key.ToString() == "frame")
                             {
-                                Hashtable e = (Hashtable)info.Value;
-                                foreach (DictionaryEntry f in e)
+                                Hashtable fields = (Hashtable)info.Value;
+                                foreach (DictionaryEntry field in fields)
                                 {
-                                    if (f.Key.ToString() == "x")
-                                        float.TryParse(f.Value.ToString(), out x);
-                                    else if (f.Key.ToString() == "y")
-                                        float.TryParse(f.Value.ToString(), out y);
-                                    else if (f.Key.ToString() == "w")
-                                        float.TryParse(f.Value.ToString(), out w);
-                                    else if (f.Key.ToString() == "h")
-                                        float.TryParse(f.Value.ToString(), out h);
+                                    if (field.Key.ToString() == "x")
+                                        float.TryParse(field.Value.ToString(), out x);
+                                    else if (field.Key.ToString() == "y")
+                                        float.TryParse(field.Value.ToString(), out y);
+                                    else if (field.Key.ToString() == "w")
+                                        float.TryParse(field.Value.ToString(), out w);
+                                    else if (field.Key.ToString() == "h")
+                                        float.TryParse(field.Value.ToString(), out h);
                                 }
                             }
                             if (info.Key.ToString() == "spriteSourceSize")
                             {
-                                Hashtable e = (Hashtable)info.Value;
-                                foreach (DictionaryEntry f in e)
+                                Hashtable fields = (Hashtable)info.Value;
+                                foreach (DictionaryEntry field in fields)
                                 {
-                                    if (f.Key.ToString() == "x")
-                                        float.TryParse(f.Value.ToString(), out sspsourceX);
-                                    else if (f.Key.ToString() == "y")
-                                        float.TryParse(f.Value.ToString(), out sspsourceY);
+                                    if (field.Key.ToString() == "x")
+                                        float.TryParse(field.Value.ToString(), out spriteSourceX);
+                                    else if (field.Key.ToString() == "y")
+                                        float.TryParse(field.Value.ToString(), out spriteSourceY);
                                 }
                             }
                             if (info.Key.ToString() == "sourceSize")
                             {
-                                Hashtable e = (Hashtable)info.Value;
-                                foreach (DictionaryEntry f in e)
+                                Hashtable fields = (Hashtable)info.Value;
+                                foreach (DictionaryEntry field in fields)
                                 {
-                                    if (f.Key.ToString() == "w")
-                                        float.TryParse(f.Value.ToString(), out sourceX);
-                                    else if (f.Key.ToString() == "h")
-                                        float.TryParse(f.Value.ToString(), out sourceY);
+                                    if (field.Key.ToString() == "w")
+                                        float.TryParse(field.Value.ToString(), out sourceWidth);
+                                    else if (field.Key.ToString() == "h")
+                                        float.TryParse(field.Value.ToString(), out sourceHeight);
                                 }
                             }
                         }
@@ -748,7 +743,7 @@ public class GamePiece_Balls : GamePiece
                 // Moves the trimmed sprite to where it sat in its untrimmed source. For example
                 // source width 100, trim x 10, width 60: (10 - (100 - 70)) * 0.5 = -10 on x,
                 // before sizeMultiplier.
-                frame.SpriteOffset = new Vector3((sspsourceX - (sourceX - (sspsourceX + w))) * .5f, ((sourceY - (sspsourceY + h)) - sspsourceY) * .5f, 0f) * sizeMultiplier;
+                frame.SpriteOffset = new Vector3((spriteSourceX - (sourceWidth - (spriteSourceX + w))) * .5f, ((sourceHeight - (spriteSourceY + h)) - spriteSourceY) * .5f, 0f) * sizeMultiplier;
                 // The atlas measures y from the top, while UVs measure it from the bottom, so y is
                 // flipped as height - y. Corner order is bottom-left, top-left, top-right,
                 // bottom-right, which the flipped animations reverse.
