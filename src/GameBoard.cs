@@ -1697,12 +1697,12 @@ public class GameBoard : MonoBehaviour {
 		//if the player goes over the limit of moves, then lose
 		if(!inSolverMode && numberOfBallsToWin > Score && GameManager.Instance.turns >= minTurns+2 && minTurns!=0)
 		{
-			string error = "Level Lost Due To Turn Limit";
+			string eventName = "Level Lost Due To Turn Limit";
 			
 			var properties = new Dictionary<string, string>();
 			properties.Add("Bundle", GameVariables.bundle.ToString());
 			properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), GameVariables.level.ToString()));
-			FlurryBinding.logEventWithParameters(error, properties, false);
+			FlurryBinding.logEventWithParameters(eventName, properties, false);
 			
 			IsPlayerLossDueToTurnLimit = true;
 			DoPlayerLoss();
@@ -1731,12 +1731,12 @@ public class GameBoard : MonoBehaviour {
 				}
 				else
 				{
-					string error = "Level Lost Due To Turn Limit";
+					string eventName = "Level Lost Due To Turn Limit";
 					
 					var properties = new Dictionary<string, string>();
 					properties.Add("Bundle", GameVariables.bundle.ToString());
 					properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), GameVariables.level.ToString()));
-					FlurryBinding.logEventWithParameters(error, properties, false);
+					FlurryBinding.logEventWithParameters(eventName, properties, false);
 					
 					IsPlayerLossDueToTurnLimit = true;
 					DoPlayerLoss();
@@ -1768,13 +1768,13 @@ public class GameBoard : MonoBehaviour {
 			
 			string reason = IsPlayerLossDueToTurnLimit ? "Turn Limit Reached" : "Wrong Move";
 			
-			string error = "Level Lost";
+			string eventName = "Level Lost";
 			var properties = new Dictionary<string, string>();
 			properties.Add("Bundle", GameVariables.bundle.ToString());
 			properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), GameVariables.level.ToString()));
 			properties.Add("Reason for losing", reason);
 
-			FlurryBinding.logEventWithParameters(error, properties, false);
+			FlurryBinding.logEventWithParameters(eventName, properties, false);
 
 			StartCoroutine(GameManager.Instance.GameOverPanelAnimation());
 		}
@@ -1794,13 +1794,13 @@ public class GameBoard : MonoBehaviour {
 		}
 		GameVariables.flashHintsButtonCounter = 0;
 
-		string error = "Level Passed";
+		string eventName = "Level Passed";
 		
 		var properties = new Dictionary<string, string>();
 		properties.Add("Bundle", GameVariables.bundle.ToString());
 		properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), GameVariables.level.ToString()));
 		
-		FlurryBinding.logEventWithParameters(error, properties, false);
+		FlurryBinding.logEventWithParameters(eventName, properties, false);
 
 		UnlockNextLevel(false);
 		StartCoroutine(GameManager.Instance.GameOverPanelAnimation());
@@ -1818,13 +1818,13 @@ public class GameBoard : MonoBehaviour {
 				FlurryHandler.instance.EndLevelTracking(true);
 			}
 
-			string error = "Level Won";
+			string eventName = "Level Won";
 			
 			var properties = new Dictionary<string, string>();
 			properties.Add("Bundle", GameVariables.bundle.ToString());
 			properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), GameVariables.level.ToString()));
 			
-			FlurryBinding.logEventWithParameters(error, properties, false);
+			FlurryBinding.logEventWithParameters(eventName, properties, false);
 
 			GameVariables.flashHintsButtonCounter = 0;
 			UnlockNextLevel(true);
@@ -1845,14 +1845,14 @@ public class GameBoard : MonoBehaviour {
 			//Uplock the next level
 			allowedLevel = GameVariables.level + 2;
 			
-			string error = "Level Unlocked";
+			string eventName = "Level Unlocked";
 			
 			var properties = new Dictionary<string, string>();
 			properties.Add("Bundle", GameVariables.bundle.ToString());
 			properties.Add("Level", string.Format("B{0} L{1}", GameVariables.bundle.ToString(), (GameVariables.level + 1)));
 			properties.Add("Complete Condition", completeCondition);
 			
-			FlurryBinding.logEventWithParameters(error, properties, false);
+			FlurryBinding.logEventWithParameters(eventName, properties, false);
 			
 			P31Prefs.setInt(string.Format("LevelsUnlocked{0}", GameVariables.bundle), allowedLevel);
 		}
